@@ -1,0 +1,9 @@
+namespace Garretor.Entities
+{
+    /// <summary>
+    /// 实体基类
+    /// </summary>
+    public abstract class EntityBase
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garretor.Distributed.ID
+{
+    /// <summary>
+    /// ID 生成器
+    /// </summary>
+    public interface IIDGenerator<T>
+    {
+        T Create();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Garretor.Repositories
+{
+    public interface IRepository
+    {
+    }
+}
