@@ -40,8 +40,8 @@ namespace Garretor.Repositories
         public abstract Task<TEntity> InsertAsync<TEntity>(EntityBase entity, CancellationToken cancellationToken) where TEntity : EntityBase, new();
 
         /// <summary>
-        /// Fills in missing IDs in place and returns the same sequence; entities that already hold
-        /// a nonzero ID keep it.
+        /// Fills in missing IDs in place and hands the entities to the store's own insert; entities
+        /// that already hold a nonzero ID keep it.
         /// </summary>
         public virtual async Task<IEnumerable<TEntity>> InsertManyAsync<TEntity>(IEnumerable<TEntity> entities, CancellationToken cancellationToken) where TEntity : Entity, new()
         {
@@ -53,7 +53,7 @@ namespace Garretor.Repositories
                 }
             });
 
-            return await Task.FromResult(entities);
+            return await InsertManyAsync<TEntity>((IEnumerable<EntityBase>)entities, cancellationToken);
         }
 
         public abstract Task<IEnumerable<TEntity>> InsertManyAsync<TEntity>(IEnumerable<EntityBase> entities, CancellationToken cancellationToken) where TEntity : EntityBase, new();

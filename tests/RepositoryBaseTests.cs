@@ -1,5 +1,7 @@
 using Garretor.Entities;
 using Garretor.Example;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -20,6 +22,19 @@ namespace Garretor.Tests
             Assert.Equal(42, preset.ID);
             Assert.Equal(1, fresh.ID);
             Assert.Equal(new EntityBase[] { preset, fresh }, repository.Rows);
+        }
+
+        [Fact]
+        public async Task InsertManyAsyncFillsMissingIDsAndStoresAll()
+        {
+            using var repository = new MemoryRepository(new SequenceIDGenerator());
+            var users = new List<User> { new User(), new User(), new User() };
+            users[1].SetID(42);
+
+            var stored = await repository.InsertManyAsync(users, default);
+
+            Assert.Equal(new long[] { 1, 42, 2 }, stored.Select(user => user.ID));
+            Assert.Equal(users, repository.Rows);
         }
 
         [Fact]
