@@ -45,6 +45,7 @@ namespace Garretor.Repositories
         /// </summary>
         public virtual async Task<IEnumerable<TEntity>> InsertManyAsync<TEntity>(IEnumerable<TEntity> entities, CancellationToken cancellationToken) where TEntity : Entity, new()
         {
+            entities = new List<TEntity>(entities);
             entities.ForEach(entity =>
             {
                 if (entity.ID.Equals(default(long)))

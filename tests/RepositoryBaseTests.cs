@@ -35,6 +35,10 @@ namespace Garretor.Tests
 
             Assert.Equal(new long[] { 1, 42, 2 }, stored.Select(user => user.ID));
             Assert.Equal(users, repository.Rows);
+
+            var lazy = await repository.InsertManyAsync(Enumerable.Range(0, 2).Select(_ => new User()), default);
+
+            Assert.Equal(new long[] { 3, 4 }, lazy.Select(user => user.ID));
         }
 
         [Fact]
